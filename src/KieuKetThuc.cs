@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>
+/// How a game ended; passed first to KetThucHandler.
+/// </summary>
+public enum KieuKetThuc { BinhThuong, AnTrang }

@@ -1,0 +1,30 @@
+using Catte;
+using UnityEngine;
+
+/// <summary>
+/// Output is sent only while Const.SyvazaDebug is on.
+/// </summary>
+public static class LogDebug
+{
+    public static void Log(object s)
+    {
+        if (Const.SyvazaDebug)
+        {
+            UnityEngine.Debug.Log(s);
+        }
+    }
+    public static void LogError(object s)
+    {
+        if (Const.SyvazaDebug)
+        {
+            UnityEngine.Debug.LogError(s);
+        }
+    }
+    public static void LogWarning(object s)
+    {
+        if (Const.SyvazaDebug)
+        {
+            UnityEngine.Debug.LogWarning(s);
+        }
+    }
+}
