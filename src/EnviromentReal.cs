@@ -118,7 +118,7 @@ public class EnviromentReal : Enviroment
 
         if (_autoAI)
         {
-            if (CurrentTurn == PlayerTurn.Turn1)
+            if (CurrentTurn == (int)PlayerTurn.Turn1)
             {
                 if (_trangThaiVanBai == VanBaiState.DangChoi)
                 {
@@ -141,7 +141,7 @@ public class EnviromentReal : Enviroment
     private void RealPlayerHit(HitCard hitCard)
     {
         //bắt đầu đánh bài
-        if (CurrentTurn == PlayerTurn.Turn1 )//không phải là người nên k nhận
+        if (CurrentTurn == (int)PlayerTurn.Turn1 )//không phải là người nên k nhận
         {
             // A card is taken only when none is pending from this turn and this round's index is
             // not marked dirty, so a second tap before the turn runs is ignored.
@@ -204,7 +204,7 @@ public class EnviromentReal : Enviroment
         TruXuCuoc();
 
         // When the human's seat leads, the game waits for input unless auto-play is on.
-        if (CurrentTurn != PlayerTurn.Turn1 || _autoAI)
+        if (CurrentTurn != (int)PlayerTurn.Turn1 || _autoAI)
         {
             RunCurrentTurn();
         }
@@ -234,12 +234,12 @@ public class EnviromentReal : Enviroment
         bool delay = false;
         // The check is made before base.NextTurn moves the turn, so that the turn after the last
         // seat of a round gets the extra AI delay.
-        if (CurrentTurn == (PlayerTurn)_LastTurn)
+        if (CurrentTurn == (int)(PlayerTurn)_LastTurn)
             delay = true;
 
         base.NextTurn();
 
-        if (CurrentTurn == (PlayerTurn)_FirstTurn)
+        if (CurrentTurn == (int)(PlayerTurn)_FirstTurn)
         {
             GameEvents.SwitchRoundHandler?.Raise(_PassedTurn);
         }
@@ -273,10 +273,10 @@ public class EnviromentReal : Enviroment
         GameEvents.SwitchTurnHandler?.Raise((int)CurrentTurn);
         // The base turn runs for AI seats, under auto-play, or once the human has chosen a card;
         // otherwise this only signals that the human's turn has started.
-        if ((CurrentTurn != PlayerTurn.Turn1 || _autoAI || m_realPlayerHitCard.laBai >= 0) )
+        if ((CurrentTurn != (int)PlayerTurn.Turn1 || _autoAI || m_realPlayerHitCard.laBai >= 0) )
         {
             base.RunCurrentTurn();
-            if (CurrentTurn == PlayerTurn.Turn1) //gọi lại cho GS vẽ viền
+            if (CurrentTurn == (int)PlayerTurn.Turn1) //gọi lại cho GS vẽ viền
             {
                 GameEvents.SwitchTurnHandler?.Raise(_turnManager.GetNextTurn());
             }
@@ -289,7 +289,7 @@ public class EnviromentReal : Enviroment
     {
         if (!_autoAI)
         {
-            if (CurrentTurn == PlayerTurn.Turn1)
+            if (CurrentTurn == (int)PlayerTurn.Turn1)
             {
                 // Returns the human's card only when one is pending; otherwise, and always under
                 // auto-play, the AI choice from the base class is used.

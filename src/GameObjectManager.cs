@@ -887,7 +887,7 @@ public class GameObjectManager : MonoBehaviour
             }
         }
 
-        if (kieuKT == KieuKetThuc.ThangThuong)
+        if (kieuKT == KieuKetThuc.BinhThuong)
         {
             for (int i = 0; i < dsXepHang.Length; i++)
             {
@@ -1049,7 +1049,7 @@ public class GameObjectManager : MonoBehaviour
                 case 1:
                     hieuUng = Instantiate(preFlareWin, _avatars[i].transform, false);
                     txtMoney = Instantiate(preTextInc, _avatars[i].transform, false);
-                    if (kieuKT == KieuKetThuc.ThangThuong)
+                    if (kieuKT == KieuKetThuc.BinhThuong)
                     {
                         if (_passedRound == 4)
                             txtMoney.GetComponent<Text>().text = "THẮNG TÙNG";

@@ -64,7 +64,7 @@ public class GameSparksManager : Singleton<GameSparksManager> {
 				if (response.HasErrors) {
 					switch (response.Errors.GetString("DETAILS")) {
 					case "UNRECOGNISED":
-						RegisterPlayer ();
+						RegisterPlayer (userName, "-", success);
 						break;
 					case "LOCKED":
 						NotiBoard.OpenNoti ("Cảnh báo", "Đăng nhập sai liên tục!", null);
@@ -275,7 +275,7 @@ public class GameSparksManager : Singleton<GameSparksManager> {
 			}
 
 		break;
-		case TypeLeader.Around:
+		case TypeLeader.MyRank:
 			if (GameSparks.Core.GS.Authenticated) {
 				new GameSparks.Api.Requests.AroundMeLeaderboardRequest()
 				.SetLeaderboardShortCode("LEADERBOARD")

@@ -18,7 +18,7 @@ public class GetParameterTopRight : MonoBehaviour
 
     void UpdateText()
     {
-        bet.text = "Mức cược: " + Util.MoneyToString(ObscuredPrefs.GetInt("moneyBet"));
+        bet.text = "Mức cược: " + Util.MoneyToString(ObscuredPrefs.GetLong("moneyBet"));
         level.text = "Cấp độ: " + LevelManager.MoneyToLevelName();
     }
 

@@ -131,7 +131,7 @@ namespace Catte
                             if (this._context.DanhSachBaiTon[(int)_context.CurrentTurn].Count > 0)
                             {
                                 List<int> quanDanhDuoc;
-                                bool coU = this.kiemTraU(_dsBaiDanh, _laBaiVuaDuocDanh, _context.PassedTurn, out quanDanhDuoc);
+                                bool coU = kiemTraU(_dsBaiDanh, _laBaiVuaDuocDanh, _context.PassedTurn, out quanDanhDuoc);
                                 if (coU)
                                 {
                                     // Beating with the highest winning card keeps the lower ones

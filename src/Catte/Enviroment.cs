@@ -11,7 +11,7 @@ namespace Catte
     /// </summary>
     public class Enviroment
     {
-        public static bool SyvazaDebug = Const.SyvazaDebug;
+        public static bool SyvazaDebug = Const.ThanhDebug;
 
         /// <summary>
         /// Shared across every table, so a new instance resets it to BatDau in its constructor.
@@ -210,7 +210,7 @@ namespace Catte
             HitCard hitCardCommand = ChonBai();
             // The leader of a trick has no card to beat, so a face-down play is turned into a
             // face-up one.
-            if ((int)CurrentTurn == _FirstTurn && hitCardCommand.actionHit == ActionHit.Checked)
+            if ((int)CurrentTurn == _FirstTurn && hitCardCommand.actionHit == ActionHit.Up)
             {
                 hitCardCommand.actionHit = ActionHit.Danh;
                 LogDebug.LogError(string.Format("Lỗi AI {0}! Người chơi đầu tiên bắt buộc phải chọn ActionHit là Đánh",
@@ -241,7 +241,7 @@ namespace Catte
             NguoiChoiDanhBai((int)CurrentTurn, hitCardCommand);
             // In round 4 a face-down play can mark the player as having no kept cards straight
             // away.
-            if (_PassedTurn == 4 && hitCardCommand.actionHit == ActionHit.Checked)
+            if (_PassedTurn == 4 && hitCardCommand.actionHit == ActionHit.Up)
             {
                 XacDinhGucTung((int)CurrentTurn);
             }
@@ -438,7 +438,7 @@ namespace Catte
                     LogDebug.Log("Player " + indexPlayer + " xo quan bai" + GameRules.GetName(hitCardCommand.laBai, false) + " ngửa lên nha!");
                 }
             }
-            else if (hitCardCommand.actionHit == ActionHit.Checked)
+            else if (hitCardCommand.actionHit == ActionHit.Up)
             {
                 LogDebug.Log("Player " + indexPlayer + " danh quan " + GameRules.GetName(hitCardCommand.laBai, false) + " úp xuống nha!");
                 _xacDinhBaiUp[indexPlayer, _danhSachBaiBiLoai[indexPlayer].Count - 1] = true;

@@ -1,0 +1,33 @@
+// Stand-in for Unity Ads: after Initialize every placement is ready; a show plays to the end and
+// reports Finished through the result callback.
+using System;
+
+namespace UnityEngine.Advertisements
+{
+    public enum ShowResult { Failed, Skipped, Finished }
+
+    public class ShowOptions
+    {
+        public Action<ShowResult> resultCallback;
+    }
+
+    public static class Advertisement
+    {
+        private static bool initialized;
+
+        public static void Initialize(string gameId, bool testMode)
+        {
+            initialized = true;
+        }
+
+        public static bool IsReady(string placementId)
+        {
+            return initialized;
+        }
+
+        public static void Show(string placementId, ShowOptions showOptions)
+        {
+            showOptions?.resultCallback?.Invoke(IsReady(placementId) ? ShowResult.Finished : ShowResult.Failed);
+        }
+    }
+}
