@@ -25,7 +25,7 @@ public class BitsHandle
     {
         var list = new List<int>();
         var temp = Invalid;
-        for (ulong i = 1; i < 64; ++i)
+        for (ulong i = 0; i < 64; ++i)
         {
             temp = mark & (1UL << (int)i);
             if (temp == (1UL << (int)i))

@@ -377,7 +377,7 @@ namespace Catte
                     }
                     else if (what_antrang == anTrang_Win)
                     {
-                        if (_gameRule.soSanhAnTrang(_danhSachBaiHienTai[i], _danhSachBaiHienTai[indexWin],
+                        if (_gameRule.soSanhAnTrang(_danhSachBaiHienTai[indexWin], _danhSachBaiHienTai[i],
                             anTrang_Win))
                         {
                             indexWin = i;

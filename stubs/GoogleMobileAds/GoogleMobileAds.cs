@@ -1,4 +1,4 @@
-// Stand-in for the Google Mobile Ads SDK: a loaded banner or interstitial is ready at once; an
+// Stand-in for the Google Mobile Ads SDK: a banner shows nothing; a loaded interstitial is ready at once; an
 // interstitial shown is used up until it is loaded again.
 namespace GoogleMobileAds.Api
 {
@@ -22,11 +22,9 @@ namespace GoogleMobileAds.Api
     {
         public BannerView(string adUnitId, AdSize adSize, AdPosition position) { }
 
-        public bool IsShowing { get; private set; }
-
         public void LoadAd(AdRequest request) { }
-        public void Show() { IsShowing = true; }
-        public void Hide() { IsShowing = false; }
+        public void Show() { }
+        public void Hide() { }
     }
 
     public class InterstitialAd

@@ -33,9 +33,7 @@ namespace UnityEngine
     {
         public float speed = 1f;
 
-        public string currentState { get; private set; }
-
-        public void Play(string stateName) { currentState = stateName; }
+        public void Play(string stateName) { }
         public void SetFloat(string name, float value) { }
         public void SetBool(string name, bool value) { }
     }
