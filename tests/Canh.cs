@@ -9,7 +9,7 @@ using Xunit;
 
 /// <summary>
 /// Each test starts as a new start of the game: no objects, the clock at zero, PlayerPrefs in a
-/// file of its own and no handler left on GameEvents.
+/// file of its own and no handler left on GameEvents or ADCAdManager.
 /// </summary>
 public abstract class Canh : IDisposable
 {
@@ -19,9 +19,15 @@ public abstract class Canh : IDisposable
     {
         Environment.SetEnvironmentVariable("CATTE_PLAYERPREFS", _prefsFile);
         EngineLoop.Reset();
-        foreach (FieldInfo f in typeof(GameEvents).GetFields())
+        foreach (Type t in new[] { typeof(GameEvents), typeof(ADCAdManager) })
         {
-            f.SetValue(null, null);
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                if (typeof(Delegate).IsAssignableFrom(f.FieldType))
+                {
+                    f.SetValue(null, null);
+                }
+            }
         }
         BanMoi(true);
     }
