@@ -67,8 +67,9 @@ public class ManHinhTests : Canh
         chon.borderAvatarElement = new GameObject("Border");
 
         chon.gameObject.SetActive(true);
-        Assert.Equal(81, chon.contentElement.transform.childCount);
-        chon.SetAvatar(chon.contentElement.transform.GetChild(20).gameObject);
+        Image[] anh = chon.contentElement.GetComponentsInChildren<Image>();
+        Assert.Equal(81, anh.Length);
+        chon.SetAvatar(anh[20].gameObject);
         chon.SaveAvatar();
 
         Assert.Equal(20, ObscuredPrefs.GetInt("idAvatar"));

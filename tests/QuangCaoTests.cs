@@ -87,10 +87,7 @@ public class QuangCaoTests : Canh
     [Fact]
     public void RoundCoinsDoNotChangeWithoutARewardedVideo()
     {
-        ObscuredPrefs.SetLong("playerXu", 1000);
-        ObscuredPrefs.SetLong("moneyBet", 10);
-        ObscuredPrefs.SetInt("soNguoiChoi", 3);
-        var van = new VanThat();
+        var van = new VanThat(1000, 10, 3);
         van.ChoiHet();
         long xu = ObscuredPrefs.GetLong("playerXu");
 

@@ -64,11 +64,8 @@ public class TranDauTests : Canh
     [Fact]
     public void HumanRoundTakesTheStakeAndAddsAnyWin()
     {
-        ObscuredPrefs.SetLong("playerXu", 1000);
-        ObscuredPrefs.SetLong("moneyBet", 10);
-        ObscuredPrefs.SetInt("soNguoiChoi", 4);
 
-        var van = new VanThat();
+        var van = new VanThat(1000, 10, 4);
         van.ChoiHet();
 
         Assert.True(van.KetThuc);
@@ -78,10 +75,7 @@ public class TranDauTests : Canh
     [Fact]
     public void PauseHoldsTheTurnLoopAndResumeGoesOn()
     {
-        ObscuredPrefs.SetLong("playerXu", 1000);
-        ObscuredPrefs.SetLong("moneyBet", 10);
-        ObscuredPrefs.SetInt("soNguoiChoi", 4);
-        var van = new VanThat();
+        var van = new VanThat(1000, 10, 4);
         while (van.Cho.Count == 0 && !van.KetThuc) van.NguoiChoiDanh();
         if (van.KetThuc) return;
 
@@ -104,15 +98,12 @@ public class TranDauTests : Canh
     [InlineData(1, ActionHit.Danh)]
     public void HumanPlayIsRefusedWhenItBreaksTheRules(int nguoiDiDau, ActionHit cachDanh)
     {
-        ObscuredPrefs.SetLong("playerXu", 1000);
-        ObscuredPrefs.SetLong("moneyBet", 10);
-        ObscuredPrefs.SetInt("soNguoiChoi", 4);
         BanMoi(false);
         VanThat van;
         do
         {
             BanThu.NguoiDiDau(nguoiDiDau);
-            van = new VanThat();
+            van = new VanThat(1000, 10, 4);
             while (van.Cho.Count > 0) van.Cho.Dequeue()();
         } while (van.KetThuc);
         int daDanh = van.SoLanDanh;

@@ -20,8 +20,14 @@ public class VanThat
     public Queue<Action> Cho = new Queue<Action>();
     public Action ChoTiepTuc;
 
-    public VanThat()
+    /// <summary>
+    /// The player's coins, bet and player count are saved first, as the menu and PopupTaoBan do.
+    /// </summary>
+    public VanThat(long xu, long cuoc, int soNguoiChoi)
     {
+        ObscuredPrefs.SetLong("playerXu", xu);
+        ObscuredPrefs.SetLong("moneyBet", cuoc);
+        ObscuredPrefs.SetInt("soNguoiChoi", soNguoiChoi);
         var thongSo = new ThongSoVanBai(ObscuredPrefs.GetInt("soNguoiChoi", 6), ObscuredPrefs.GetLong("moneyBet"), LevelManager.MoneyToLevel());
         var nguoiChoi = new List<ThongTinNguoiChoi>();
         nguoiChoi.Add(new ThongTinNguoiChoi(ObscuredPrefs.GetLong("playerXu"), ObscuredPrefs.GetString("playerName"), ObscuredPrefs.GetInt("idAvatar")));

@@ -13,13 +13,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         public static implicit operator int(ObscuredInt o) { return o.value; }
         public static ObscuredInt operator ++(ObscuredInt o) { return o.value + 1; }
 
-        /// <summary>
-        /// Nothing is hidden here, so there is no key to change.
-        /// </summary>
-        public void RandomizeCryptoKey() { }
-
         public override string ToString() { return value.ToString(); }
-        public string ToString(string format) { return value.ToString(format); }
     }
 
     public struct ObscuredLong
@@ -28,8 +22,9 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public static implicit operator ObscuredLong(long v) { return new ObscuredLong { value = v }; }
         public static implicit operator long(ObscuredLong o) { return o.value; }
-        public static ObscuredLong operator ++(ObscuredLong o) { return o.value + 1; }
-
+        /// <summary>
+        /// Nothing is hidden here, so there is no key to change.
+        /// </summary>
         public void RandomizeCryptoKey() { }
 
         public override string ToString() { return value.ToString(); }
@@ -42,10 +37,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public static implicit operator ObscuredBool(bool v) { return new ObscuredBool { value = v }; }
         public static implicit operator bool(ObscuredBool o) { return o.value; }
-
-        public void RandomizeCryptoKey() { }
-
-        public override string ToString() { return value.ToString(); }
     }
 
     /// <summary>

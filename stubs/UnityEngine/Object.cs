@@ -577,7 +577,7 @@ namespace UnityEngine
         private Vector3 _localPosition = Vector3.zero;
         private Vector3 _localScale = Vector3.one;
 
-        public Vector3 localEulerAngles = Vector3.zero;
+        internal Vector3 localEulerAngles = Vector3.zero;
 
         public Transform parent
         {
@@ -585,19 +585,9 @@ namespace UnityEngine
             set { SetParent(value, true); }
         }
 
-        public Transform root
+        internal Transform root
         {
             get { return parentT == null ? this : parentT.root; }
-        }
-
-        public int childCount
-        {
-            get { return children.Count; }
-        }
-
-        public Transform GetChild(int index)
-        {
-            return children[index];
         }
 
         public void SetParent(Transform p)
@@ -650,12 +640,6 @@ namespace UnityEngine
             set { _localScale = value; }
         }
 
-        public Vector3 eulerAngles
-        {
-            get { return localEulerAngles; }
-            set { localEulerAngles = value; }
-        }
-
         public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo)
         {
             localEulerAngles = localEulerAngles + new Vector3(xAngle, yAngle, zAngle);
@@ -676,11 +660,6 @@ namespace UnityEngine
                 }
             }
             return t;
-        }
-
-        public int GetSiblingIndex()
-        {
-            return parentT == null ? 0 : parentT.children.IndexOf(this);
         }
 
         public void SetSiblingIndex(int index)
