@@ -64,7 +64,6 @@ public class TranDauTests : Canh
     [Fact]
     public void HumanRoundTakesTheStakeAndAddsAnyWin()
     {
-
         var van = new VanThat(1000, 10, 4);
         van.ChoiHet();
 

@@ -92,11 +92,12 @@ namespace UnityEngine.UI
 namespace UnityEngine.EventSystems
 {
     /// <summary>
-    /// No pointer device is attached, so a raycast finds nothing.
+    /// No scene holds an event system and no pointer device is attached: current is null and a
+    /// raycast finds nothing.
     /// </summary>
     public class EventSystem : Behaviour
     {
-        public static EventSystem current { get; set; }
+        public static EventSystem current { get { return null; } }
 
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults) { }
     }
