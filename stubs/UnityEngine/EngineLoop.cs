@@ -16,6 +16,7 @@ namespace UnityEngine
         public const float FrameTime = 0.02f;
 
         internal static double now;
+        internal static int frame;
         internal static bool quitRequested;
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
@@ -59,6 +60,7 @@ namespace UnityEngine
         public static void Step()
         {
             now += FrameTime;
+            frame++;
             foreach (MonoBehaviour b in behaviours.ToArray())
             {
                 if (Live(b) && !b.started)
@@ -80,7 +82,7 @@ namespace UnityEngine
                 {
                     routines.Remove(r);
                 }
-                else if (Ready(r))
+                else if (r.frame < frame && Ready(r))
                 {
                     Advance(r);
                 }
@@ -114,6 +116,7 @@ namespace UnityEngine
             routines.Clear();
             timed.Clear();
             now = 0;
+            frame = 0;
             quitRequested = false;
             SceneManagement.SceneManager.active = new SceneManagement.Scene();
             PlayerPrefs.Load();
@@ -152,11 +155,13 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Runs the coroutine to its next yield; a nested enumerator runs at once, as in Unity.
+        /// Runs the coroutine to its next yield; a nested enumerator runs at once, as in Unity. It
+        /// resumes no earlier than the next frame.
         /// </summary>
         private static void Advance(Coroutine r)
         {
             r.ready = null;
+            r.frame = frame;
             while (r.stack.Count > 0)
             {
                 IEnumerator top = r.stack.Peek();
@@ -285,6 +290,7 @@ namespace UnityEngine
         internal readonly MonoBehaviour owner;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal Func<bool> ready;
+        internal int frame;
         internal bool done;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
