@@ -132,6 +132,7 @@ public class ManHinhTests : Canh
         toggle.gameObject.GetComponent<AudioToggle>().ToggleAudio(false);
         audio.PlayMusic(clip);
         Assert.Null(music.clip);
+        Assert.Contains("OpenURL: https://feedback.example/form", Log(Tao<PopupSetting>().OpenFeedbackForm));
     }
 
     [Fact]
