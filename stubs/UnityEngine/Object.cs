@@ -1,7 +1,6 @@
 // Stand-in for Unity's object model (UnityEngine.Object, GameObject, Component, Behaviour,
 // MonoBehaviour, Transform): a plain object tree with the lifecycle messages the scripts use.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -80,10 +79,10 @@ namespace UnityEngine
             {
                 throw new ArgumentException("The Object you want to instantiate is null.");
             }
-            GameObject source = original as GameObject ?? (original as Component)?.gameObject;
+            var source = original as GameObject;
             if (source == null)
             {
-                throw new NotSupportedException("Only GameObjects and components can be instantiated.");
+                throw new NotSupportedException("Only GameObjects are instantiated here.");
             }
             GameObject copy = source.CloneTree(null);
             copy.name = source.name + "(Clone)";
@@ -97,10 +96,6 @@ namespace UnityEngine
                 }
             }
             copy.WakeTree();
-            if (original is Component c)
-            {
-                return (T)(Object)copy.components[source.components.IndexOf(c)];
-            }
             return (T)(Object)copy;
         }
 
@@ -570,7 +565,7 @@ namespace UnityEngine
 
     public enum Space { World, Self }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform parentT;
         internal readonly List<Transform> children = new List<Transform>();
@@ -680,11 +675,6 @@ namespace UnityEngine
         public void SetAsLastSibling()
         {
             SetSiblingIndex(int.MaxValue);
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            return children.ToArray().GetEnumerator();
         }
 
         internal void CopyPlacement(Transform other)
