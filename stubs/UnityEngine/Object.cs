@@ -1,6 +1,7 @@
 // Stand-in for Unity's object model (UnityEngine.Object, GameObject, Component, Behaviour,
 // MonoBehaviour, Transform): a plain object tree with the lifecycle messages the scripts use.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
