@@ -34,7 +34,7 @@ namespace UnityEngine
         /// <summary>
         /// True while a coroutine, an Invoke, a delayed Destroy or a Start is still to run.
         /// </summary>
-        public static bool HasWork
+        internal static bool HasWork
         {
             get
             {
