@@ -117,11 +117,12 @@ namespace UnityEngine.EventSystems
 
 namespace UnityEngine.SceneManagement
 {
+    /// <summary>
+    /// No scene is built here, so the active scene has a build index and no name.
+    /// </summary>
     public struct Scene
     {
-        internal string sceneName;
-
-        public string name { get { return sceneName ?? string.Empty; } }
+        public string name { get { return string.Empty; } }
         public int buildIndex { get; internal set; }
     }
 
