@@ -4,7 +4,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
-using System.Runtime.ExceptionServices;
 
 namespace UnityEngine
 {
@@ -231,23 +230,20 @@ namespace UnityEngine
             {
                 return;
             }
-            Try(() =>
+            object result;
+            try
             {
-                object result;
-                try
-                {
-                    result = m.Invoke(target, null);
-                }
-                catch (TargetInvocationException e)
-                {
-                    ExceptionDispatchInfo.Capture(e.InnerException).Throw();
-                    throw;
-                }
-                if (result is IEnumerator routine)
-                {
-                    target.StartCoroutine(routine);
-                }
-            });
+                result = m.Invoke(target, null);
+            }
+            catch (TargetInvocationException e)
+            {
+                Debug.LogException(e.InnerException);
+                return;
+            }
+            if (result is IEnumerator routine)
+            {
+                target.StartCoroutine(routine);
+            }
         }
 
         private static MethodInfo FindMethod(Type type, string name)
