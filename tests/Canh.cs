@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -9,7 +10,7 @@ using Xunit;
 
 /// <summary>
 /// Each test starts as a new start of the game: no objects, the clock at zero, PlayerPrefs in a
-/// file of its own and no handler left on GameEvents or ADCAdManager.
+/// file of its own, no handler left on GameEvents or ADCAdManager and a backend with no players.
 /// </summary>
 public abstract class Canh : IDisposable
 {
@@ -30,6 +31,9 @@ public abstract class Canh : IDisposable
             }
         }
         BanMoi(true);
+        Type backend = typeof(GameSparks.Core.GS).Assembly.GetType("GameSparks.Core.Backend");
+        ((IList)backend.GetField("players", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
+        backend.GetField("current", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
     }
 
     /// <summary>

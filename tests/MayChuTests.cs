@@ -5,6 +5,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using GameSparks.Api.Requests;
 using GameSparks.Core;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class MayChuTests : Canh
@@ -20,19 +21,39 @@ public class MayChuTests : Canh
         ObscuredPrefs.Save();
     }
 
+    /// <summary>
+    /// Another player, registered and saved on the backend.
+    /// </summary>
+    private static void NguoiChoiKhac(string ten, long xu)
+    {
+        new RegistrationRequest().SetUserName(Guid.NewGuid().ToString("N")).SetPassword("p").SetDisplayName(ten).Send(r => { });
+        new LogEventRequest().SetEventKey("SAVE_PLAYER").SetEventAttribute("XU", xu.ToString())
+            .SetEventAttribute("NAME", ten).SetEventAttribute("AVATAR_ID", "3").Send(r => { });
+    }
+
+    /// <summary>
+    /// The game starts on this device and runs until the backend has answered all it was asked.
+    /// </summary>
+    private static GameSparksManager KhoiDong()
+    {
+        GameSparksManager gs = Singleton<GameSparksManager>.Instance;
+        EngineLoop.Run(1);
+        return gs;
+    }
+
     [Fact]
     public void FirstStartRegistersAndASecondSignsTheSameUserIn()
     {
         ThietBiMoi("Lan", 1234);
 
-        string lanDau = Log(() => { var gs = Singleton<GameSparksManager>.Instance; });
+        string lanDau = Log(() => KhoiDong());
         string id = PlayerPrefs.GetString("myId");
         Assert.Contains("Change my id: " + id, lanDau);
         Assert.Contains("Score Posted Successfully", lanDau);
         Assert.True(GS.Authenticated);
 
         EngineLoop.Reset();
-        string lanSau = Log(() => { var gs = Singleton<GameSparksManager>.Instance; });
+        string lanSau = Log(() => KhoiDong());
         Assert.DoesNotContain("Change my id", lanSau);
         Assert.Contains("Score Posted Successfully", lanSau);
         Assert.Equal(id, PlayerPrefs.GetString("myId"));
@@ -42,18 +63,15 @@ public class MayChuTests : Canh
     [Fact]
     public void LeaderboardsRankTheSavedPlayersByCoins()
     {
-        foreach (var nguoi in new[] { Tuple.Create("Mai", 500L), Tuple.Create("Khoa", 90000000000L) })
-        {
-            new RegistrationRequest().SetUserName(Guid.NewGuid().ToString("N")).SetPassword("p").SetDisplayName(nguoi.Item1).Send(r => { });
-            new LogEventRequest().SetEventKey("SAVE_PLAYER").SetEventAttribute("XU", nguoi.Item2.ToString())
-                .SetEventAttribute("NAME", nguoi.Item1).SetEventAttribute("AVATAR_ID", "3").Send(r => { });
-        }
+        NguoiChoiKhac("Mai", 500);
+        NguoiChoiKhac("Khoa", 90000000000);
         ThietBiMoi("Lan", 20000);
-        GameSparksManager gs = Singleton<GameSparksManager>.Instance;
+        GameSparksManager gs = KhoiDong();
         SortedDictionary<int, LeaderBoard> top = null, quanhToi = null;
 
         gs.SyncLeader(TypeLeader.Top, (bang, loai) => top = bang);
         gs.SyncLeader(TypeLeader.MyRank, (bang, loai) => quanhToi = bang);
+        EngineLoop.Run(1);
 
         List<LeaderBoard> hang = top.Values.ToList();
         Assert.Equal(Enumerable.Range(1, hang.Count), hang.Select(h => (int)h.Rank));
@@ -67,13 +85,51 @@ public class MayChuTests : Canh
     }
 
     [Fact]
+    public void AfterAFirstStartTheMyRankBoardKeepsThePlayersOwnRowAtItsRank()
+    {
+        for (int i = 0; i < 130; i++)
+        {
+            NguoiChoiKhac("Bot" + i, 5000 + i);
+        }
+        ThietBiMoi("Lan", 1000);
+
+        // The board without the scene's rows: its Awake stops there, but the sync that the
+        // sign-in starts still keeps each page in the board's cache.
+        LeaderManager bang = Tao<LeaderManager>();
+        bang.myRankRange = Moi<Text>();
+        Log(() => { bang.gameObject.SetActive(true); KhoiDong(); });
+
+        Assert.Equal("(101-131)", bang.myRankRange.text);
+        Assert.EndsWith(":" + GameSparksManager.GetMySparksId(), PlayerPrefs.GetString("MyRank31"));
+    }
+
+    [Fact]
+    public void APlayerInTheFirstHundredGetsTheWholeFirstPageAroundHim()
+    {
+        for (int i = 0; i < 130; i++)
+        {
+            NguoiChoiKhac("Bot" + i, 1000 + 10 * i);
+        }
+        ThietBiMoi("Lan", 1725);
+        GameSparksManager gs = KhoiDong();
+        SortedDictionary<int, LeaderBoard> quanhToi = null;
+
+        gs.SyncLeader(TypeLeader.MyRank, (bang, loai) => quanhToi = bang);
+        EngineLoop.Run(1);
+
+        Assert.Equal(Enumerable.Range(1, 100), quanhToi.Keys);
+        Assert.Equal(Enumerable.Range(1, 100), quanhToi.Values.Select(h => (int)h.Rank));
+        Assert.Equal(58, quanhToi.Values.Single(h => h.UserId == GameSparksManager.GetMySparksId()).Rank);
+    }
+
+    [Fact]
     public void VersionCheckStoresTheVersionsItIsAnswered()
     {
         Environment.SetEnvironmentVariable("GAMESPARKS_NOW_VERSION_ANDROID", "1.2");
         Environment.SetEnvironmentVariable("GAMESPARKS_NOW_VERSION_IOS", "1.3");
         Environment.SetEnvironmentVariable("GAMESPARKS_NEW_FEATURES", "Bàn 8 người");
         ThietBiMoi("Lan", 600);
-        GameSparksManager gs = Singleton<GameSparksManager>.Instance;
+        GameSparksManager gs = KhoiDong();
 
         Assert.Equal("1.2", PlayerPrefs.GetString("nowVersionAndroid"));
         Assert.Equal("1.3", PlayerPrefs.GetString("nowVersionIOS"));
@@ -82,6 +138,7 @@ public class MayChuTests : Canh
         Environment.SetEnvironmentVariable("GAMESPARKS_NOW_VERSION_ANDROID", null);
         bool loi = false;
         gs.CheckUpdateVersion(null, () => loi = true);
+        EngineLoop.Run(1);
         Assert.True(loi);
         Environment.SetEnvironmentVariable("GAMESPARKS_NOW_VERSION_IOS", null);
         Environment.SetEnvironmentVariable("GAMESPARKS_NEW_FEATURES", null);

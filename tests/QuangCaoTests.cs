@@ -24,6 +24,8 @@ public class QuangCaoTests : Canh
         Assert.True(network.IsInit());
 
         network.PlayAd();
+        Assert.Equal(0, thuong);
+        EngineLoop.Step();
         Assert.Equal(1, thuong);
     }
 
@@ -36,11 +38,13 @@ public class QuangCaoTests : Canh
         Assert.True(ads.IsReady());
         VideoPlatform platform = Tao<VideoPlatform>();
 
+        platform.PlayVideoAd();
+
         // The reward opens its notice before the coins are added; the notice needs the scene's
         // board, so the path stops there.
-        var loi = Assert.Throws<ArgumentException>(() => platform.PlayVideoAd());
-        Assert.Contains("AdcolonyAdapter.OnVideoFinishedAdcolony", loi.StackTrace);
-        Assert.Contains("AdVideoManager.OnRewardedHandle", loi.StackTrace);
+        string loi = Log(EngineLoop.Step);
+        Assert.Contains("AdcolonyAdapter.OnVideoFinishedAdcolony", loi);
+        Assert.Contains("AdVideoManager.OnRewardedHandle", loi);
     }
 
     [Fact]
@@ -96,6 +100,51 @@ public class QuangCaoTests : Canh
 
         Assert.False(VideoPromoteManager.IsRewarded);
         Assert.Equal(xu, ObscuredPrefs.GetLong("playerXu"));
+    }
+
+    [Fact]
+    public void TwoEndOfRoundOffersWatchedInOneSessionBothPay()
+    {
+        // The scene's pieces that the offer uses: the sound, Lily, the canvas and the offer.
+        AudioManager audio = Tao<AudioManager>();
+        Gan(audio, "soundSource", Moi<AudioSource>());
+        Gan(audio, "musicSource", Moi<AudioSource>());
+        audio.gameObject.SetActive(true);
+        GuidePlay guide = Tao<GuidePlay>();
+        guide.objGuide = Moi<Animator>().gameObject;
+        guide.objChat = new GameObject("Chat");
+        guide.objText = Moi<Text>().gameObject;
+        guide.gameObject.SetActive(true);
+        VideoPromoteManager promote = Tao<VideoPromoteManager>();
+        RealPlay realPlay = promote.gameObject.AddComponent<RealPlay>();
+        promote.VideoPrefab = Moi<Button>().gameObject;
+        promote.VideoPrefab.AddComponent<Animator>();
+        Moi<Text>(promote.VideoPrefab.transform);
+        promote.CanvasObj = new GameObject("Canvas");
+        promote.probalityDouble = 100;
+        promote.probalityLose = 100;
+        promote.gameObject.SetActive(true);
+        // The test plays the rounds itself, not through RealPlay's timers.
+        GameEvents.WaitAction = null;
+        GameEvents.WaitUntilResume = null;
+        EngineLoop.Step();
+        Singleton<AdVideoManager>.Instance.LoadAd();
+
+        for (int lan = 0; lan < 2; lan++)
+        {
+            var van = new VanThat(50000, 1000, 4);
+            van.ChoiHet();
+            Gan(realPlay, "_enviroment", van.Env);
+            long xu = ObscuredPrefs.GetLong("playerXu");
+            long thayDoi = van.XuThayDoi[0];
+
+            Assert.True(thayDoi > 0 ? promote.ShowEndGamePromoteWin(thayDoi) : promote.ShowEndGamePromoteLose(thayDoi));
+            promote.CanvasObj.GetComponentsInChildren<Button>().Last().onClick.Invoke();
+            EngineLoop.Run(1);
+
+            Assert.True(VideoPromoteManager.IsRewarded);
+            Assert.Equal(xu + (thayDoi > 0 ? thayDoi : 1000), ObscuredPrefs.GetLong("playerXu"));
+        }
     }
 
     [Fact]

@@ -19,12 +19,19 @@ public class VanThat
     public ObscuredLong[] XuThayDoi;
     public Queue<Action> Cho = new Queue<Action>();
     public Action ChoTiepTuc;
+    private static EnviromentReal _vanTruoc;
 
     /// <summary>
     /// The player's coins, bet and player count are saved first, as the menu and PopupTaoBan do.
     /// </summary>
     public VanThat(long xu, long cuoc, int soNguoiChoi)
     {
+        // As in RealPlay.Play, the previous round is ended and stops hearing the table.
+        if (_vanTruoc != null)
+        {
+            ActionExt.Raise(_vanTruoc.Action_ForceEnd);
+            _vanTruoc.ClearHandler();
+        }
         ObscuredPrefs.SetLong("playerXu", xu);
         ObscuredPrefs.SetLong("moneyBet", cuoc);
         ObscuredPrefs.SetInt("soNguoiChoi", soNguoiChoi);
@@ -47,6 +54,7 @@ public class VanThat
         GameEvents.KetThucHandler += (kieu, xu, xepHang) => { KetThuc = true; XuThayDoi = xu; };
 
         Env = new EnviromentReal(thongSo, nguoiChoi);
+        _vanTruoc = Env;
         ActionExt.Raise(Env.Action_BatDauDanh);
         GameEvents.ChiaXongHandler();
     }

@@ -1,5 +1,5 @@
 // Stand-in for the AdColony video ad SDK: configuring makes each zone's ad ready; showing one
-// plays it to the end at once and reports through the callbacks registered.
+// plays it to the end and reports through the callbacks registered, on a frame after the show.
 using System;
 
 /// <summary>
@@ -35,7 +35,8 @@ namespace AdColony
         }
 
         /// <summary>
-        /// Plays the zone's ad to its end; false for a zone that was not configured.
+        /// Plays the zone's ad to its end on the next frame; false for a zone that was not
+        /// configured.
         /// </summary>
         public static bool ShowVideoAd(string zoneId)
         {
@@ -43,9 +44,12 @@ namespace AdColony
             {
                 return false;
             }
-            OnVideoStarted?.Invoke();
-            OnVideoFinished?.Invoke(true);
-            OnVideoFinishedWithInfo?.Invoke(new AdColonyAd { zoneId = zoneId, shown = true });
+            UnityEngine.EngineLoop.NextFrame(() =>
+            {
+                OnVideoStarted?.Invoke();
+                OnVideoFinished?.Invoke(true);
+                OnVideoFinishedWithInfo?.Invoke(new AdColonyAd { zoneId = zoneId, shown = true });
+            });
             return true;
         }
     }

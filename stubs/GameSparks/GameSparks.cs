@@ -1,5 +1,6 @@
 // Stand-in for the GameSparks game backend and its sign-in: an in-process server that keeps its
-// players in memory while the program runs and answers each request through its callback.
+// players in memory while the program runs and answers each request through its callback, on a
+// frame after the request is sent.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -232,6 +233,10 @@ namespace GameSparks.Core
             return rows;
         }
 
+        /// <summary>
+        /// The first entryCount entries, or around me: up to entryCount entries above the signed-in
+        /// player, the player and up to entryCount below.
+        /// </summary>
         public static T Leaderboard<T>(T response, string shortCode, long entryCount, bool aroundMe) where T : LeaderboardResponse
         {
             if (current == null)
@@ -244,6 +249,7 @@ namespace GameSparks.Core
             }
             List<LeaderboardData> rows = Ranking();
             int first = 0;
+            int count = (int)entryCount;
             if (aroundMe)
             {
                 int mine = rows.FindIndex(r => r.UserId == current.UserId);
@@ -251,9 +257,10 @@ namespace GameSparks.Core
                 {
                     return Answer(response, Error("leaderboard", "NO_ENTRY"));
                 }
-                first = Math.Max(0, Math.Min(mine - (int)(entryCount / 2), rows.Count - (int)entryCount));
+                first = Math.Max(0, mine - count);
+                count = mine + count + 1 - first;
             }
-            response.Data = rows.Skip(first).Take((int)entryCount).ToList();
+            response.Data = rows.Skip(first).Take(count).ToList();
             return Answer(response, null);
         }
     }
@@ -348,7 +355,7 @@ namespace GameSparks.Api.Requests
 
         public void Send(Action<AuthenticationResponse> callback)
         {
-            callback(Backend.Authenticate(userName, password));
+            UnityEngine.EngineLoop.NextFrame(() => callback(Backend.Authenticate(userName, password)));
         }
     }
 
@@ -364,7 +371,7 @@ namespace GameSparks.Api.Requests
 
         public void Send(Action<RegistrationResponse> callback)
         {
-            callback(Backend.Register(userName, password, displayName));
+            UnityEngine.EngineLoop.NextFrame(() => callback(Backend.Register(userName, password, displayName)));
         }
     }
 
@@ -372,7 +379,7 @@ namespace GameSparks.Api.Requests
     {
         public void Send(Action<AuthenticationResponse> callback)
         {
-            callback(Backend.AuthenticateDevice(UnityEngine.SystemInfo.deviceUniqueIdentifier));
+            UnityEngine.EngineLoop.NextFrame(() => callback(Backend.AuthenticateDevice(UnityEngine.SystemInfo.deviceUniqueIdentifier)));
         }
     }
 
@@ -386,7 +393,7 @@ namespace GameSparks.Api.Requests
 
         public void Send(Action<LogEventResponse> callback)
         {
-            callback(Backend.LogEvent(eventKey, attributes));
+            UnityEngine.EngineLoop.NextFrame(() => callback(Backend.LogEvent(eventKey, attributes)));
         }
     }
 
@@ -400,12 +407,12 @@ namespace GameSparks.Api.Requests
 
         public void Send(Action<LeaderboardDataResponse> callback)
         {
-            callback(Backend.Leaderboard(new LeaderboardDataResponse(), shortCode, entryCount, false));
+            UnityEngine.EngineLoop.NextFrame(() => callback(Backend.Leaderboard(new LeaderboardDataResponse(), shortCode, entryCount, false)));
         }
     }
 
     /// <summary>
-    /// The entries around the signed-in player.
+    /// The entries around the signed-in player, at most entryCount on each side.
     /// </summary>
     public class AroundMeLeaderboardRequest
     {
@@ -417,7 +424,7 @@ namespace GameSparks.Api.Requests
 
         public void Send(Action<AroundMeLeaderboardResponse> callback)
         {
-            callback(Backend.Leaderboard(new AroundMeLeaderboardResponse(), shortCode, entryCount, true));
+            UnityEngine.EngineLoop.NextFrame(() => callback(Backend.Leaderboard(new AroundMeLeaderboardResponse(), shortCode, entryCount, true)));
         }
     }
 }

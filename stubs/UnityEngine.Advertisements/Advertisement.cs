@@ -1,5 +1,5 @@
 // Stand-in for Unity Ads: after Initialize every placement is ready; a show plays to the end and
-// reports Finished through the result callback.
+// reports Finished through the result callback, on a frame after the show.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -27,7 +27,8 @@ namespace UnityEngine.Advertisements
 
         public static void Show(string placementId, ShowOptions showOptions)
         {
-            showOptions?.resultCallback?.Invoke(IsReady(placementId) ? ShowResult.Finished : ShowResult.Failed);
+            ShowResult result = IsReady(placementId) ? ShowResult.Finished : ShowResult.Failed;
+            EngineLoop.NextFrame(() => showOptions?.resultCallback?.Invoke(result));
         }
     }
 }

@@ -91,7 +91,7 @@ namespace UnityEngine
                 if (t.at <= now + 1e-6)
                 {
                     timed.Remove(t);
-                    if (!ReferenceEquals(t.owner, null) && !t.owner.destroyed)
+                    if (ReferenceEquals(t.owner, null) || !t.owner.destroyed)
                     {
                         Try(t.action);
                     }
@@ -124,6 +124,15 @@ namespace UnityEngine
         internal static void Schedule(float delay, Object owner, Action action)
         {
             timed.Add(new Timed { at = now + delay, owner = owner, action = action });
+        }
+
+        /// <summary>
+        /// An outside service's answer: it runs on the next frame, as an answer from the network
+        /// comes after the call that asked.
+        /// </summary>
+        internal static void NextFrame(Action action)
+        {
+            Schedule(0f, null, action);
         }
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
