@@ -101,8 +101,9 @@ class LevelManager
     }
     public static long RandomMoneyAtLevel(int level)
     {
-        // Level 0 uses 200 as its lower bound. At level 10 the index passes the end of the
-        // threshold array, so it takes levels 0-9. Float precision rounds large thresholds.
+        // Level 0 uses 200 as its lower bound. Level 10 has no threshold above it, so it takes
+        // the last band, as level 9 does. Float precision rounds large thresholds.
+        level = Math.Min(level, _Money_Level.Length - 1);
         return (long)UnityEngine.Random.Range((float)(long)(level > 0 ? _Money_Level[level - 1] : 200), (float)(long)_Money_Level[level]);
     }
     public static long[] GetMoneyBet()

@@ -72,6 +72,15 @@ public class TranDauTests : Canh
     }
 
     [Fact]
+    public void AtTheTopLevelARoundDealsAndTakesTheStake()
+    {
+        var van = new VanThat(3100000000, 50000, 4);
+
+        Assert.Equal(6, van.BaiNguoiChoi.Count);
+        Assert.Equal(3100000000 - 50000 + (van.KetThuc ? Math.Max(0, (long)van.XuThayDoi[0]) : 0), ObscuredPrefs.GetLong("playerXu"));
+    }
+
+    [Fact]
     public void PauseHoldsTheTurnLoopAndResumeGoesOn()
     {
         var van = new VanThat(1000, 10, 4);
