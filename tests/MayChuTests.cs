@@ -110,7 +110,7 @@ public class MayChuTests : Canh
         {
             NguoiChoiKhac("Bot" + i, 1000 + 10 * i);
         }
-        ThietBiMoi("Lan", 1725);
+        ThietBiMoi("Lan", 1305);
         GameSparksManager gs = KhoiDong();
         SortedDictionary<int, LeaderBoard> quanhToi = null;
 
@@ -119,7 +119,7 @@ public class MayChuTests : Canh
 
         Assert.Equal(Enumerable.Range(1, 100), quanhToi.Keys);
         Assert.Equal(Enumerable.Range(1, 100), quanhToi.Values.Select(h => (int)h.Rank));
-        Assert.Equal(58, quanhToi.Values.Single(h => h.UserId == GameSparksManager.GetMySparksId()).Rank);
+        Assert.Equal(100, quanhToi.Values.Single(h => h.UserId == GameSparksManager.GetMySparksId()).Rank);
     }
 
     [Fact]
