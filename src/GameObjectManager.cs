@@ -152,7 +152,7 @@ public class GameObjectManager : MonoBehaviour
         GameEvents.ChangePlayerInfo += SetupPlayersProfile;
         GameEvents.ChangePlayerInfo += KiemTraLevelUp;
 
-        GameEvents.AutoAI += obj => _autoAIUser = obj;
+        GameEvents.AutoAI += SetAutoAI;
     }
 
     private void RemoveHandler()
@@ -171,6 +171,12 @@ public class GameObjectManager : MonoBehaviour
         GameEvents.KetThucHandler -= KetThucEmotion;
         GameEvents.ChangePlayerInfo -= SetupPlayersProfile;
         GameEvents.ChangePlayerInfo -= KiemTraLevelUp;
+        GameEvents.AutoAI -= SetAutoAI;
+    }
+
+    private void SetAutoAI(bool obj)
+    {
+        _autoAIUser = obj;
     }
 
     private void BatDauVanBai(BatDauEventArgs args)
@@ -266,6 +272,7 @@ public class GameObjectManager : MonoBehaviour
     private void KhoiTaoBien()
     {
         _dsBaiDaDanh = new Dictionary<int, List<int>>();
+        _dsBaiTon.Clear();
         var i = 0;
         foreach (Transform item in _playersObj)
         {
@@ -813,7 +820,7 @@ public class GameObjectManager : MonoBehaviour
                 {
                     RealPlay.Instance.playerAction(index, new AILab.EventHit(AILab.ActionType.NguNguoi, 1));
                 }
-                else if (kieuContent < 80)
+                else
                 {
                     RealPlay.Instance.playerSprite(index, new AILab.EventHit(AILab.ActionType.NguNguoi, 1));
                 }
@@ -846,7 +853,7 @@ public class GameObjectManager : MonoBehaviour
                         RealPlay.Instance.playerAction(index,
                         new AILab.EventHit(AILab.ActionType.NguNguoi, 2));
                     }
-                    else if (kieuContent < 80)
+                    else
                     {
                         RealPlay.Instance.playerSprite(index,
                         new AILab.EventHit(AILab.ActionType.NguNguoi, 2));
@@ -1277,7 +1284,7 @@ public class GameObjectManager : MonoBehaviour
     {
         int checkDirty = RealPlay.VanBaiIndex;
         if (_nguoiChoiDangNoi[index] || !Switcher.Get("giong_noi")) yield break;
-        yield return !_voiceSources.isPlaying;
+        yield return new WaitUntil(() => !_voiceSources.isPlaying);
         if (RealPlay.IsVanBaiDirty(checkDirty)) yield break;
         _nguoiChoiDangNoi[index] = true;
 
@@ -1292,7 +1299,7 @@ public class GameObjectManager : MonoBehaviour
     private IEnumerator PlayVoiceCoroutine(int index, AudioClip[] audio, float timeWait)
     {
         int checkDirty = RealPlay.VanBaiIndex;
-        yield return !_voiceSources.isPlaying;
+        yield return new WaitUntil(() => !_voiceSources.isPlaying);
         yield return new WaitForSeconds(timeWait);
         if (RealPlay.IsVanBaiDirty(checkDirty)) yield break;
 

@@ -406,6 +406,20 @@ public class RealPlay : MonoBehaviour
             };
     }
 
+    /// <summary>
+    /// The scene's table is ended and stops hearing the events, as in Play.
+    /// </summary>
+    private void OnDestroy()
+    {
+        GameEvents.WaitAction -= WaitAction;
+        GameEvents.WaitUntilResume -= WaitUntilResume;
+        if (_enviroment != null)
+        {
+            ActionExt.Raise(_enviroment.Action_ForceEnd);
+            _enviroment.ClearHandler();
+        }
+    }
+
     #region AI Slots
     /// <summary>
     /// indexP must be a seat index below the current round's player count.

@@ -34,7 +34,7 @@ public class WaiterDiv : MonoBehaviour {
         {
             NotiBoard.FadeText(NgonNguFactory.Instance.NoteDealer + " " + _parameter.DealerSalary.ToString("N0", Const.CultureXu) + " " + NgonNguFactory.Instance.Currency);
 
-            vectorP[0] = new Vector2(-1, -1);
+            vectorP[0] = new Vector2(0, -1);
             vectorP[1] = new Vector2(1, 0);
             vectorP[2] = new Vector2(0, 1);
             vectorP[3] = new Vector2(-1, 0);

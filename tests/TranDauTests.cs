@@ -5,6 +5,7 @@ using System.Linq;
 using Catte;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
@@ -101,6 +102,21 @@ public class TranDauTests : Canh
         Assert.True(van.KetThuc);
     }
 
+    [Fact]
+    public void ASceneChangeEndsTheTableAndItStopsHearingTheGame()
+    {
+        RealPlay realPlay = Tao<RealPlay>();
+        realPlay.gameObject.SetActive(true);
+        var van = new VanThat(1000, 10, 4);
+        Gan(realPlay, "_enviroment", van.Env);
+
+        SceneManager.LoadScene(1);
+
+        Assert.DoesNotContain(GameEvents.WaitAction.GetInvocationList(), d => d.Target == realPlay);
+        Assert.Null(GameEvents.RealPlayerHitHandler);
+        Assert.Equal(VanBaiState.KetThuc, Enviroment.TrangThaiVanBai);
+    }
+
     [Theory]
     [InlineData(0, ActionHit.Up)]
     [InlineData(1, ActionHit.Danh)]
@@ -146,8 +162,8 @@ public class TranDauTests : Canh
         var rules = new GameRules(null);
         Assert.Equal(1, rules.KiemTraAnTrang(new List<int> { 24, 25, 26, 27, 3, 50 }));
         Assert.Equal(2, rules.KiemTraAnTrang(new List<int> { 0, 4, 8, 28, 40, 48 }));
-        Assert.Equal(3, rules.KiemTraAnTrang(new List<int> { 0, 5, 10, 15, 16, 19 }));
-        Assert.Equal(-1, rules.KiemTraAnTrang(new List<int> { 0, 5, 10, 15, 16, 51 }));
+        Assert.Equal(3, rules.KiemTraAnTrang(new List<int> { 0, 1, 5, 10, 14, 15 }));
+        Assert.Equal(-1, rules.KiemTraAnTrang(new List<int> { 0, 5, 10, 15, 16, 19 }));
 
         var quadLow = new[] { 8, 9, 10, 11, 30, 50 };
         var quadHigh = new[] { 40, 41, 42, 43, 31, 51 };

@@ -581,7 +581,7 @@ namespace Catte
             }
             for (int i = 0; i < 52; i++)
             {
-                int j = Random.Range(0, 52);
+                int j = Random.Range(i, 52);
 
                 int temp = danhSachBai[i];
                 danhSachBai[i] = danhSachBai[j];

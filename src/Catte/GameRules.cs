@@ -290,7 +290,7 @@ namespace Catte
             }
 
             //Kiem tra trên 6 quân có từ [Át -> J] lớn hơn quân 6 vì thế ưu tiên xử tr#ướcc
-            if (danhSachBai[5] / 4 < 5) //vị trí bài trong luotList
+            if (danhSachBai[5] / 4 < 4) //vị trí bài trong luotList
             {
                 LogDebug.Log("An trang 6 quan nho hon 6!");
                 return 3;
