@@ -8,12 +8,26 @@ public class GetParameterTopRight : MonoBehaviour
     public Text level;
 
     /// <summary>
-    /// Redraws the bet and level whenever player info changes or a game starts.
+    /// Redraws the bet and level whenever player info changes or a game starts, once per
+    /// component however often it is enabled, until it is destroyed.
     /// </summary>
     void OnEnable()
     {
+        GameEvents.ChangePlayerInfo -= UpdateText;
         GameEvents.ChangePlayerInfo += UpdateText;
-        GameEvents.BatDauHandler += e => UpdateText();
+        GameEvents.BatDauHandler -= UpdateText;
+        GameEvents.BatDauHandler += UpdateText;
+    }
+
+    void OnDestroy()
+    {
+        GameEvents.ChangePlayerInfo -= UpdateText;
+        GameEvents.BatDauHandler -= UpdateText;
+    }
+
+    void UpdateText(BatDauEventArgs e)
+    {
+        UpdateText();
     }
 
     void UpdateText()

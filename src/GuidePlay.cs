@@ -32,7 +32,9 @@ public class GuidePlay : GuideGame
         foreach (var btn in btns)
         {
             btn.enabled = true;
-            // The onClick action is added to every child Button, so any of them runs it.
+            // The onClick action replaces the earlier one on every child Button, so any of them
+            // runs it.
+            btn.onClick.RemoveAllListeners();
             btn.onClick.AddListener(() => { onClick(); });
         }
     }

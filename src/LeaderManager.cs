@@ -114,10 +114,9 @@ public class LeaderManager : MonoBehaviour
         {
             long head = 1;
             long tail = 100;
-            // TryParse writes 0 on failure, so a missing key gives a 0 bound and the defaults 1
-            // and 100 are never shown.
-            long.TryParse(PlayerPrefs.GetString("leadersMyRankHead"), out head);
-            long.TryParse(PlayerPrefs.GetString("leadersMyRankTail"), out tail);
+            // TryParse writes 0 on failure, so a missing key falls back to the defaults 1 and 100.
+            if (!long.TryParse(PlayerPrefs.GetString("leadersMyRankHead"), out head)) head = 1;
+            if (!long.TryParse(PlayerPrefs.GetString("leadersMyRankTail"), out tail)) tail = 100;
 
             myRankRange.text = "(" + head + "-" + tail + ")";
         }
@@ -132,15 +131,14 @@ public class LeaderManager : MonoBehaviour
             leaders[index][i].type = typeLeader;
             leaders[index][i].Rank = i;
             string saved = PlayerPrefs.GetString(type + i.ToString());
-            // A display name containing ':' would shift the parts, so only the first four fields
-            // are read.
+            // The name is everything between the chips and the last field, so it may hold ':'.
             string[] parts = saved.Split(':');
             if (parts != null && parts.Length >= 4)
             {
                 leaders[index][i].AvatarID = Convert.ToInt16(parts[0]);
                 leaders[index][i].ChipPlayer = (long)Convert.ToDouble(parts[1]);
-                leaders[index][i].DisplayName = parts[2];
-                leaders[index][i].UserId = parts[3];
+                leaders[index][i].DisplayName = string.Join(":", parts, 2, parts.Length - 3);
+                leaders[index][i].UserId = parts[parts.Length - 1];
             }
             else
             {
@@ -200,7 +198,7 @@ public class LeaderManager : MonoBehaviour
         int index = (int)typeLeader;
         string type = typeLeader.ToString();
         // Drops rows beyond the new count when the new list is shorter than the one shown.
-        for (int i = tempLeaders.Count + 1; i <= leaders[index].Count; i++)
+        for (int i = tempLeaders.Count + 1; i <= rankObject[index].Length; i++)
         {
             if (leaders[index].ContainsKey(i))
             {
@@ -249,8 +247,8 @@ public class LeaderManager : MonoBehaviour
 
         }
 
-        // Hides unused rows up to index 99 of the pool.
-        for (int i = tempLeaders.Count + 1; i < 101; i++)
+        // Hides the unused rows of the pool.
+        for (int i = tempLeaders.Count + 1; i <= 101; i++)
         {
             rankObject[index][i - 1].SetActive(false);
         }

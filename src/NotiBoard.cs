@@ -35,17 +35,17 @@ public class NotiBoard : MonoBehaviour
         Button[] buttons = notiBoard.transform.GetComponentsInChildren<Button>();
         foreach (var button in buttons)
         {
-            // Only the button named "ButtonOk" gets the listener. The action runs before the board
-            // is removed.
+            // Only the button named "ButtonOk" gets the listener. The board is removed before the
+            // action runs, so a board the action opens stays.
             if (button.name == "ButtonOk")//yes
             {
                 button.onClick.AddListener(() =>
                 {
+                    DestroyNoti();
                     if (action != null)
                     {
                         action();                  
                     }
-                    DestroyNoti();
                 });
             }
         }
@@ -94,22 +94,22 @@ public class NotiBoard : MonoBehaviour
             {
                 button.onClick.AddListener(() =>
                 {
+                    DestroyNoti();
                     if (okAction != null)
                     {
                         okAction();
                     }
-                    DestroyNoti();
                 });
             }
             if(button.name == "ButtonNo")//no
             {
                 button.onClick.AddListener(() =>
                 {
+                    DestroyNoti();
                     if (cancelAction != null)
                     {
                         cancelAction();
                     }
-                    DestroyNoti();
                 });
             }
         }
@@ -157,7 +157,7 @@ public class NotiBoard : MonoBehaviour
         fadeText.transform.SetParent(GameObject.Find("CanvasOverLay").transform.Find("ContainFadeText"), false);
 
         //Fade lại cái trước và xóa những cái nào xóa rồi
-        for (int i = 0; i < _fadeTextList.Count; i++)
+        for (int i = _fadeTextList.Count - 1; i >= 0; i--)
         {
             try
             {

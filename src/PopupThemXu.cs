@@ -51,6 +51,11 @@ public class PopupThemXu : MonoBehaviour
         DisableAdmobBanner();
     }
 
+    void OnDestroy()
+    {
+        GameEvents.ChangePlayerInfo -= SetText;
+    }
+
     public void ShowAdmobBanner()
     {
         if(Singleton<AdMobManager>.Instance != null)

@@ -37,18 +37,22 @@ public class SelectAvatarManager : MonoBehaviour
     void OnEnable()
     {
         _instance = this;
-        var sprites = AvatarSprites.GetSprites();
-        foreach (var spr in sprites)
+        // The tiles are built on the first enable only; from then on lastAvatarElement is set.
+        if (lastAvatarElement == null)
         {
-            GameObject element = Instantiate(avatarElement, contentElement.transform, false);
-            element.GetComponent<Image>().sprite = spr;
-            element.transform.localScale = Vector3.one;
-			// Starts as the first element so the opacity reset in SetAvatar has a target on the
-			// first pick.
-			if(lastAvatarElement == null)
-			{
-				lastAvatarElement = element;
-			}
+            var sprites = AvatarSprites.GetSprites();
+            foreach (var spr in sprites)
+            {
+                GameObject element = Instantiate(avatarElement, contentElement.transform, false);
+                element.GetComponent<Image>().sprite = spr;
+                element.transform.localScale = Vector3.one;
+                // Starts as the first element so the opacity reset in SetAvatar has a target on
+                // the first pick.
+                if(lastAvatarElement == null)
+                {
+                    lastAvatarElement = element;
+                }
+            }
         }
         borderAvatarElement.SetActive(false);
     }
@@ -56,9 +60,9 @@ public class SelectAvatarManager : MonoBehaviour
     public void SetAvatar(GameObject avatarElement)
     {
         nameAvatar = avatarElement.GetComponent<Image>().sprite.name;
-        // The chosen tile is dimmed to alpha 150 and the previous one is restored to full opacity.
-        avatarElement.GetComponent<Image>().color = new Color32(255, 255, 255, 150);
+        // The previous tile is restored to full opacity and the chosen one is dimmed to alpha 150.
         lastAvatarElement.GetComponent<Image>().color = new Color32(255, 255, 255, 255);
+        avatarElement.GetComponent<Image>().color = new Color32(255, 255, 255, 150);
         borderAvatarElement.transform.localPosition = avatarElement.transform.localPosition;
         lastAvatarElement = avatarElement;
 

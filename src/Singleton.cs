@@ -13,7 +13,7 @@ public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
     {
         get
         {
-            // Returns null after any instance is destroyed, so a new object is not made during
+            // Returns null once the application quits, so a new object is not made during
             // shutdown.
             if (applicationIsQuitting)
             {
@@ -48,9 +48,9 @@ public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
     private static bool applicationIsQuitting = false;
 
     /// <summary>
-    /// Set on any destroy, not only on quit; after that Instance always returns null.
+    /// Set on quit; after that Instance always returns null.
     /// </summary>
-    public void OnDestroy()
+    public void OnApplicationQuit()
     {
         applicationIsQuitting = true;
     }

@@ -76,6 +76,9 @@ public class ManHinhTests : Canh
         Assert.True(chon.borderAvatarElement.activeSelf);
         Assert.False(chon.gameObject.activeSelf);
         Assert.Equal(1, doi);
+
+        chon.gameObject.SetActive(true);
+        Assert.Equal(81, chon.contentElement.GetComponentsInChildren<Image>().Length);
     }
 
     [Fact]
@@ -102,6 +105,30 @@ public class ManHinhTests : Canh
         Assert.NotEqual(avatars.NameTexts[0].text, avatars.NameTexts[1].text);
         Assert.NotNull(avatars.AvatarImages[1].sprite);
         Assert.Equal(new[] { true, true, false, false }, avatars.PlayerObjs.Select(p => p.activeSelf));
+    }
+
+    [Fact]
+    public void ASceneChangeLeavesNoScreenOnTheEventsAndTheSoundComesBack()
+    {
+        GetParameterTopRight topRight = Tao<GetParameterTopRight>();
+        topRight.bet = Moi<Text>();
+        topRight.level = Moi<Text>();
+        topRight.gameObject.SetActive(true);
+        topRight.gameObject.SetActive(false);
+        topRight.gameObject.SetActive(true);
+        Assert.Single(GameEvents.ChangePlayerInfo.GetInvocationList());
+        Assert.Single(GameEvents.BatDauHandler.GetInvocationList());
+        // The popup's labels are the scene's; its Awake still hears the player's info.
+        Log(() => Tao<PopupThemXu>().gameObject.SetActive(true));
+        AudioManager amThanh = Tao<AudioManager>();
+        amThanh.gameObject.SetActive(true);
+        Assert.Same(amThanh, Singleton<AudioManager>.Instance);
+
+        SceneManager.LoadScene(1);
+
+        Assert.Null(GameEvents.ChangePlayerInfo);
+        Assert.Null(GameEvents.BatDauHandler);
+        Assert.NotNull(Singleton<AudioManager>.Instance);
     }
 
     [Fact]
@@ -216,12 +243,14 @@ public class ManHinhTests : Canh
         guide.objText = Moi<Text>().gameObject;
         Button nut = Moi<Button>(guide.transform);
         guide.gameObject.SetActive(true);
-        bool bam = false;
+        bool bam = false, truoc = false;
 
+        GuidePlay.Instance.ShowGuide("Trước", () => truoc = true);
         GuidePlay.Instance.ShowGuide("Bỏ qua", () => bam = true);
         nut.onClick.Invoke();
 
         Assert.True(bam);
+        Assert.False(truoc);
         Assert.Equal("Bỏ qua", guide.objText.GetComponent<Text>().text);
         Assert.Equal(GuideGame.LilyState.GUIDE_PLAY, guide.lilyState);
         guide.DisableGuideCollider();

@@ -93,14 +93,38 @@ public class MayChuTests : Canh
         }
         ThietBiMoi("Lan", 1000);
 
-        // The board without the scene's rows: its Awake stops there, but the sync that the
-        // sign-in starts still keeps each page in the board's cache.
+        // The scene's rows are not here, so the board's Awake stops at them; the test gives it
+        // the rows, and the sync that the sign-in starts fills them.
         LeaderManager bang = Tao<LeaderManager>();
         bang.myRankRange = Moi<Text>();
-        Log(() => { bang.gameObject.SetActive(true); KhoiDong(); });
+        bang.connectRequirement = new GameObject("Connect");
+        bang.contentGrid = new[] { new GameObject("MyRank"), new GameObject("Top") };
+        bang.listRankScroll = new[] { Moi<ScrollRect>(), Moi<ScrollRect>() };
+        Log(() => bang.gameObject.SetActive(true));
+        GameObject Hang()
+        {
+            var h = new GameObject("Rank");
+            foreach (string ten in new[] { "TextXu", "TextTen" }) Moi<Text>(h.transform).gameObject.name = ten;
+            Moi<Image>(h.transform).gameObject.name = "Avatar";
+            h.SetActive(false);
+            return h;
+        }
+        GameObject[][] hang = Enumerable.Range(0, 2).Select(b => Enumerable.Range(1, 101).Select(i => Hang()).ToArray()).ToArray();
+        Gan(bang, "rankObject", hang);
+        Log(() => KhoiDong());
 
         Assert.Equal("(101-131)", bang.myRankRange.text);
         Assert.EndsWith(":" + GameSparksManager.GetMySparksId(), PlayerPrefs.GetString("MyRank31"));
+        Assert.Equal(31, hang[(int)TypeLeader.MyRank].Count(h => h.activeSelf));
+
+        // The player climbs to the first page, falls back to the second and climbs again.
+        foreach (long xu in new long[] { 100000, 1000, 100000 })
+        {
+            ObscuredPrefs.SetLong("playerXu", xu);
+            Log(() => { GameEvents.ChangePlayerInfo(); EngineLoop.Run(1); });
+        }
+        Assert.Equal("(1-100)", bang.myRankRange.text);
+        Assert.Equal(100, hang[(int)TypeLeader.MyRank].Count(h => h.activeSelf));
     }
 
     [Fact]
