@@ -123,9 +123,10 @@ public class VideoPromoteManager : MonoBehaviour
             _isRewarded = false;
             XemVideo = false;
             
-            // Clicking starts the ad. The button is disabled and the animator frozen so the
-            // countdown pauses while the video plays.
+            // Clicking starts the ad, unless the offer has closed meanwhile. The button is disabled
+            // and the animator frozen so the countdown pauses while the video plays.
             videoObjUnique.GetComponent<Button>().onClick.AddListener(() => {
+                if (!isFillingVideo) return;
                 XemVideo = true;
                 ShowVideo(type);
                 videoObjUnique.GetComponent<Button>().enabled = false;

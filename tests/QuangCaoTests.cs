@@ -12,14 +12,17 @@ public class QuangCaoTests : Canh
     [Theory]
     [InlineData("Adcolony")]
     [InlineData("Unity")]
+    [InlineData("Khac")]
     public void AQueuedNetworkIsLoadedAfterLoadAdAndRewardsWhenPlayed(string ten)
     {
         var network = new MyAdNetwork(ten);
-        int thuong = 0;
+        int thuong = 0, daTai = 0;
         network.OnAdRewarded += (sender, args) => thuong++;
+        network.OnAdLoaded += (sender, args) => daTai++;
 
         network.CreateAd();
         network.LoadAd();
+        Assert.Equal(1, daTai);
         Assert.True(network.IsLoaded());
         Assert.True(network.IsInit());
 

@@ -20,6 +20,10 @@ namespace MyAd
         public event EventHandler<EventArgs> OnAdLimited = delegate { };
         private Dictionary<string, bool> ZoneAvailable = new Dictionary<string, bool>();
         private bool isInit;
+        /// <summary>
+        /// Set once the video being played has paid, so it pays once.
+        /// </summary>
+        private bool isRewarded;
 
         public AdcolonyAdapter() { }
 
@@ -67,6 +71,7 @@ namespace MyAd
 
         public void PlayAd()
         {
+            isRewarded = false;
             foreach (var zone in ZoneAvailable)
             {
                 if (zone.Value == true)
@@ -82,9 +87,20 @@ namespace MyAd
             OnAdStarted(this, EventArgs.Empty);
         }
 
+        /// <summary>
+        /// A video that was not shown is a failed show, as in the Unity adapter.
+        /// </summary>
         void OnVideoFinishedAdcolony(bool adWasShown)
         {
-            OnAdRewarded(this, EventArgs.Empty);
+            if (!adWasShown)
+            {
+                OnAdLimited(this, EventArgs.Empty);
+            }
+            else if (!isRewarded)
+            {
+                isRewarded = true;
+                OnAdRewarded(this, EventArgs.Empty);
+            }
         }
 
         void OnVideoFinishedWithInfoAdcolony(AdColonyAd ad)
@@ -93,7 +109,11 @@ namespace MyAd
 
         void OnV4VCResultAdcolony(bool success, string name, int amount)
         {
-            OnAdRewarded(this, EventArgs.Empty);
+            if (success && !isRewarded)
+            {
+                isRewarded = true;
+                OnAdRewarded(this, EventArgs.Empty);
+            }
         }
 
         void OnAdAvailabilityChangeAdcolony(bool avail, string zoneId)

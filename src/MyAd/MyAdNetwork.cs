@@ -27,6 +27,7 @@ namespace MyAd
 
         /// <summary>
         /// Unknown names fall back to an AdColony adapter, but Type still keeps the name passed in.
+        /// The Unity adapter is a component, kept on an object of its own across scenes.
         /// </summary>
         public MyAdNetwork(string typeNetwork)
         {
@@ -37,20 +38,17 @@ namespace MyAd
                     break;
 
                 case "Unity":
-                    network = new UnityAdAdapter();
+                    var unityAd = new UnityEngine.GameObject("UnityAdAdapter");
+                    UnityEngine.Object.DontDestroyOnLoad(unityAd);
+                    network = unityAd.AddComponent<UnityAdAdapter>();
                     break;
             }
 
-            // The fallback adapter never gets AddHandle, so none of its events reach this wrapper
-            // or its subscribers.
             if(network == null)
             {
                 network = new AdcolonyAdapter();
             }
-            else
-            {
-                AddHandle();
-            }
+            AddHandle();
             
 
             Type = typeNetwork;

@@ -79,6 +79,7 @@ namespace MyAd
         public void LoadAd(string adUnitId = "")
         {
             Init();
+            StartCoroutine(LoadAdCoroutine());
         }
 
         public void SwitchGame()
