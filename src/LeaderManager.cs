@@ -112,8 +112,8 @@ public class LeaderManager : MonoBehaviour
         }
         if (typeLeader == TypeLeader.MyRank)
         {
-            long head = 1;
-            long tail = 100;
+            long head;
+            long tail;
             // TryParse writes 0 on failure, so a missing key falls back to the defaults 1 and 100.
             if (!long.TryParse(PlayerPrefs.GetString("leadersMyRankHead"), out head)) head = 1;
             if (!long.TryParse(PlayerPrefs.GetString("leadersMyRankTail"), out tail)) tail = 100;
