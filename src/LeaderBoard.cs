@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 
-public enum TypeLeader { MyRank, Top };
 /// <summary>
 /// One leaderboard row. Setters change the texts under MyObject only when the new value differs
 /// from the old one.

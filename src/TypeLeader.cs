@@ -1,1 +1,3 @@
 using UnityEngine;
+
+public enum TypeLeader { MyRank, Top };
