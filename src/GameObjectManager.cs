@@ -740,21 +740,21 @@ public class GameObjectManager : MonoBehaviour
     {
         _timeCho[indexP] = 0;
 
-        var suaBaiMeCung = (hitCard.laBai + 4) % 52;
+        var laBaiKeu = (hitCard.laBai + 4) % 52;
 
         // Nếu không phải up bài
         if (hitCard.actionHit != ActionHit.Up)
         {
             if (rd.Next(0, 100) < 95 || _passedRound == 5 || _passedRound == 6)
             {
-                RealPlay.Instance.PlayVoice(indexP, RealPlay.m_AiVoice.GetVoiceAudio(suaBaiMeCung));
+                RealPlay.Instance.PlayVoice(indexP, RealPlay.m_AiVoice.GetVoiceAudio(laBaiKeu));
 
             }
 
             bool tinhToan = false;
             if (indexP != 0 && _autoAIUser == true)
             {
-                if (suaBaiMeCung / 4 == 12)
+                if (laBaiKeu / 4 == 12)
                 {
                     if (rd.Next(0, 100) < 25 || _passedRound >= 4)
                     {
@@ -771,15 +771,15 @@ public class GameObjectManager : MonoBehaviour
                         }
                         nguoiChois.Remove(indexP);
 
-                        var kieuPlayer = nguoiChois[rd.Next(0, nguoiChois.Count)];
+                        var nguoiChoiKhac = nguoiChois[rd.Next(0, nguoiChois.Count)];
                         if (tinhToan)
                         {
-                            RealPlay.Instance.playerSprite(kieuPlayer,
+                            RealPlay.Instance.playerSprite(nguoiChoiKhac,
                             new AILab.EventHit(AILab.ActionType.KinhNgac, 2));
                         }
                         else
                         {
-                            RealPlay.Instance.playerAction(kieuPlayer,
+                            RealPlay.Instance.playerAction(nguoiChoiKhac,
                             new AILab.EventHit(AILab.ActionType.KinhNgac, 2));
                         }
                     }
@@ -1263,8 +1263,8 @@ public class GameObjectManager : MonoBehaviour
             nguoiChois.Add(i);
         }
 
-        var kieuPlayer = nguoiChois[rd.Next(0, nguoiChois.Count)];
-        RealPlay.Instance.playerAction(kieuPlayer,
+        var nguoiChoiKhac = nguoiChois[rd.Next(0, nguoiChois.Count)];
+        RealPlay.Instance.playerAction(nguoiChoiKhac,
         new AILab.EventHit(AILab.ActionType.NghiLau, 2));
         Debug.LogError("Cho lau Qua!");
         ResetTimeChoVoice();

@@ -9,11 +9,11 @@ public class InputName : MonoBehaviour
 
     void OnEnable()
     {
-        string emailPrefs = ObscuredPrefs.GetString("playerName");
+        string namePrefs = ObscuredPrefs.GetString("playerName");
         // Fills the field with the saved name, if there is one.
-        if (emailPrefs != string.Empty)
+        if (namePrefs != string.Empty)
         {
-            inputName.text = emailPrefs;
+            inputName.text = namePrefs;
         }
     }
 

@@ -176,7 +176,7 @@ namespace AILab
 
         /// <summary>
         /// Picks one random key, then one random clip under its path, and always returns exactly
-        /// one clip. That path must contain at least one clip, or indexing sprites[0] throws.
+        /// one clip. That path must contain at least one clip, or indexing clips throws.
         /// </summary>
         public AudioClip[] GetAudio(List<string> types)
         {
@@ -184,11 +184,11 @@ namespace AILab
             if (num == 0)
                 return null;
             string target = types[Random.Range(0, num)];
-            AudioClip[] sprites = Resources.LoadAll<AudioClip>(listUrlAudio[target]);
-            int count =  sprites.Length;
+            AudioClip[] clips = Resources.LoadAll<AudioClip>(listUrlAudio[target]);
+            int count =  clips.Length;
             int rd = Random.Range(0, count);
             AudioClip[] res = new AudioClip[1];
-            res[0] = sprites[rd];
+            res[0] = clips[rd];
             return res;
         }
 

@@ -40,11 +40,9 @@ namespace Catte
                 }
                 foreach (var item in _dsBaiDanh)
                 {
-                    // The names are swapped here: "suit" holds card / 4, so the test is for rank
-                    // 11.
-                    var rank = item % 4;
-                    var suit = item / 4;
-                    if (suit == 11)
+                    var suit = item % 4;
+                    var rank = item / 4;
+                    if (rank == 11)
                     {
                         // Each rank 11 card is led with a 70 percent chance; if every roll fails,
                         // later rules decide.

@@ -25,7 +25,7 @@ namespace Catte
         /// <summary>
         /// Name-to-case lookup, built on first use of SinhAI.
         /// </summary>
-        static Dictionary<string, int> mu;
+        static Dictionary<string, int> _nameToCase;
         /// <summary>
         /// sinh ai theo ten
         /// </summary>
@@ -34,19 +34,19 @@ namespace Catte
             // A null, unknown or "default" name falls through to the AIChunin returned at the end.
             if (name != null)
             {
-                if (mu == null)
+                if (_nameToCase == null)
                 {
-                    mu = new Dictionary<string, int>(7);
-                    mu.Add("the",0);
-                    mu.Add("chunin",1);
-                    mu.Add("genin",2);
-                    mu.Add("jonin",3);
-                    mu.Add("naruto",4);
-                    mu.Add("sasuke",5);
-                    mu.Add("sakura",6);
+                    _nameToCase = new Dictionary<string, int>(7);
+                    _nameToCase.Add("the",0);
+                    _nameToCase.Add("chunin",1);
+                    _nameToCase.Add("genin",2);
+                    _nameToCase.Add("jonin",3);
+                    _nameToCase.Add("naruto",4);
+                    _nameToCase.Add("sasuke",5);
+                    _nameToCase.Add("sakura",6);
                 }
                 int num;
-                if (mu.TryGetValue(name, out num))
+                if (_nameToCase.TryGetValue(name, out num))
                 {
                     switch (num)
                     {

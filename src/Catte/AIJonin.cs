@@ -57,12 +57,12 @@ namespace Catte
                 }
                 if (_context.PassedTurn < 5)
                 {
-                    List<int> pre;
-                    bool checkU = kiemTraU(_dsBaiDanh, _context.PassedTurn, out pre);
+                    List<int> quanBaiManh;
+                    bool checkU = kiemTraU(_dsBaiDanh, _context.PassedTurn, out quanBaiManh);
                     if (checkU)
                     {
-                        UnityEngine.Debug.LogError(pre.Count);
-                        res.laBai = pre.Min();
+                        UnityEngine.Debug.LogError(quanBaiManh.Count);
+                        res.laBai = quanBaiManh.Min();
                         return res;
                     }
                 }
@@ -140,12 +140,12 @@ namespace Catte
                 case 3:
                     if (_context.DanhSachBaiTon[(int)_context.CurrentTurn].Count > 0)
                     {
-                        List<int> pre;
+                        List<int> quanBaiHon;
                         // This overload also takes the card to beat, unlike the lead-time call.
-                        bool checkU = kiemTraU(_dsBaiDanh, _laBaiVuaDuocDanh, _context.PassedTurn, out pre);
+                        bool checkU = kiemTraU(_dsBaiDanh, _laBaiVuaDuocDanh, _context.PassedTurn, out quanBaiHon);
                         if (checkU)
                         {
-                            res.laBai = pre.Max();
+                            res.laBai = quanBaiHon.Max();
                             return res;
                         }
                         res.actionHit = ActionHit.Up;

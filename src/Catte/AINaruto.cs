@@ -68,8 +68,8 @@ namespace Catte
                 //ca pha con it    
                 if (_context.PassedTurn < 5)
                 {
-                    List<int> pre;
-                    bool checkU = kiemTraU(_dsBaiDanh, _context.PassedTurn, out pre);
+                    List<int> quanBaiManh;
+                    bool checkU = kiemTraU(_dsBaiDanh, _context.PassedTurn, out quanBaiManh);
                     if (checkU)
                     {
                         // nhungQuanManh must return a non-empty list here, since Min throws on an
@@ -155,8 +155,8 @@ namespace Catte
                     // smallest strong card or plays low.
                     if (_context.DanhSachBaiTon[(int)_context.CurrentTurn].Count > 0)
                     {
-                        List<int> pre;
-                        bool checkU = kiemTraU(_dsBaiDanh, _laBaiVuaDuocDanh, _context.PassedTurn, out pre);
+                        List<int> quanBaiHon;
+                        bool checkU = kiemTraU(_dsBaiDanh, _laBaiVuaDuocDanh, _context.PassedTurn, out quanBaiHon);
                         if (checkU)
                         {
                             res.laBai = nhungQuanManh(_dsBaiDanh).Min();

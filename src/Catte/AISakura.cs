@@ -66,9 +66,9 @@ namespace Catte
 						}
 					}
 				}
-				List<int> ds_ngu;
+				List<int> quanBaiManh;
 				// Checked only before the fifth turn. Leads the lowest of the strong cards.
-				if (_context.PassedTurn < 5 && AIBase.kiemTraU(_dsBaiDanh, _context.PassedTurn, out ds_ngu))
+				if (_context.PassedTurn < 5 && AIBase.kiemTraU(_dsBaiDanh, _context.PassedTurn, out quanBaiManh))
                 {
                     card.laBai = AIBase.nhungQuanManh(_dsBaiDanh).Min();
                     return card;
@@ -88,7 +88,7 @@ namespace Catte
 				if(_context.DanhSachBaiTon[(int)_context.CurrentTurn].Count > 0)
                 {
                     int minCardSameColor = AIBase.getMinCardSameColor(_dsBaiDanh);// bai nho nhat tu quy
-                    int minPATKPath = AIBase.baiNhoNhat(_dsBaiDanh);// bai nho nhat PATK path
+                    int minCard = AIBase.baiNhoNhat(_dsBaiDanh);// bai nho nhat
                     // -1 means no card was returned, so it must be checked as well as the rank.
                     if (minCardSameColor/4 < 3 && minCardSameColor != -1)
                     {
@@ -97,7 +97,7 @@ namespace Catte
                     }
                     else// up qnhau
                     {
-                        card.laBai = minPATKPath;
+                        card.laBai = minCard;
                         return card;
                     }
                 }

@@ -415,20 +415,20 @@ namespace Catte
         {
             int soNguoiChoi = thongSoVanBai.SoNguoiChoi;
 
-            int super = (luotHienTai + 1) % soNguoiChoi;
+            int nextTurn = (luotHienTai + 1) % soNguoiChoi;
 
-            return super;
+            return nextTurn;
         }
 
         /// <summary>
         /// Builds a label like "Q ♥". The rank is shifted by 2, so rank index 0 prints as 2.
         /// </summary>
-        public static string GetName(int maxCard, bool includeColor = false)
+        public static string GetName(int laBai, bool includeColor = false)
         {
             string tempString = string.Empty;
             string tempStringChatBai = string.Empty;
 
-            int chatBai = maxCard % 4;
+            int chatBai = laBai % 4;
             switch (chatBai)
             {
                 case 0:
@@ -474,7 +474,7 @@ namespace Catte
             }
 
 
-            int soBai = maxCard / 4 + 2;
+            int soBai = laBai / 4 + 2;
             switch (soBai)
             {
                 case 11:
