@@ -25,11 +25,11 @@ public class BitsHandle
     {
         var list = new List<int>();
         var temp = Invalid;
-        for (ulong i = 0; i < 64; ++i)
+        for (int i = 0; i < 64; ++i)
         {
-            temp = mark & (1UL << (int)i);
-            if (temp == (1UL << (int)i))
-                list.Add((int)i);
+            temp = mark & (1UL << i);
+            if (temp == (1UL << i))
+                list.Add(i);
         }
 
         return list;

@@ -45,7 +45,7 @@ public class EnviromentReal : Enviroment
         _timeWaitToHit = Const.ThoiGianChoAI;
         _enviromentType = EnviromentType.RealPlay;
 
-        _envIndex = (int)RealPlay.VanBaiIndex;
+        _envIndex = RealPlay.VanBaiIndex;
         m_realPlayerHitCard.laBai = -1;
 
         AddHandler();
@@ -234,12 +234,12 @@ public class EnviromentReal : Enviroment
         bool delay = false;
         // The check is made before base.NextTurn moves the turn, so that the turn after the last
         // seat of a round gets the extra AI delay.
-        if (CurrentTurn == (int)(PlayerTurn)_LastTurn)
+        if (CurrentTurn == _LastTurn)
             delay = true;
 
         base.NextTurn();
 
-        if (CurrentTurn == (int)(PlayerTurn)_FirstTurn)
+        if (CurrentTurn == _FirstTurn)
         {
             GameEvents.SwitchRoundHandler?.Raise(_PassedTurn);
         }
@@ -373,7 +373,7 @@ public class EnviromentReal : Enviroment
         base.TinhXu(ListXu, winner);
         // Only a positive result for seat 0 is added to the saved balance, because the stake was
         // already taken when the deal finished.
-        if ((long)soXuThayDoi[0] > 0)
+        if (soXuThayDoi[0] > 0)
         {
             ObscuredPrefs.SetLong("playerXu", ObscuredPrefs.GetLong("playerXu") + soXuThayDoi[0]);
             ObscuredPrefs.Save();

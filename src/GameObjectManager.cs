@@ -353,7 +353,7 @@ public class GameObjectManager : MonoBehaviour
 
         if (_flyingCoins != null)
         {
-            for (i = 0; i < _flyingCoins?.Length; i++)
+            for (i = 0; i < _flyingCoins.Length; i++)
             {
                 Destroy(_flyingCoins[i]);
             }

@@ -291,7 +291,7 @@ public class GameSparksManager : Singleton<GameSparksManager> {
 							}
 							count++;
 						}
-						int firstRank = (int)((myrank - 1) / 100) * 100 + 1;
+						int firstRank = (myrank - 1) / 100 * 100 + 1;
 						int lastRank = firstRank + (count <= 99 ? count: 99);
 
 						SortedDictionary<int, LeaderBoard> cacheLeaderBoard = new SortedDictionary<int, LeaderBoard>();

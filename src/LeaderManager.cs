@@ -86,7 +86,7 @@ public class LeaderManager : MonoBehaviour
             for (int j = 4; j <= 101; j++)
             {
                 var prefabRankGO = Resources.Load<GameObject>("Prefab/Rank");
-                rankObject[i][j - 1] = Instantiate(prefabRankGO) as GameObject;
+                rankObject[i][j - 1] = Instantiate(prefabRankGO);
                 rankObject[i][j - 1].transform.SetParent(contentGrid[i].transform, false);
                 rankObject[i][j - 1].SetActive(false);
             }
@@ -163,7 +163,7 @@ public class LeaderManager : MonoBehaviour
                 img.color = Const.MauDoXepHang;
                 // Scroll fraction for the player's row, e.g. rank 25 of 100 gives 0.25, then 0.75
                 // from the top once inverted.
-                _valueToMyRank[index] = (float)i/(float)count;
+                _valueToMyRank[index] = i / (float)count;
             }
         }
         MoveScroll2MyRank();
@@ -289,7 +289,7 @@ public class LeaderManager : MonoBehaviour
         }
 
         PlayerPrefs.SetInt("leaders" + type + "Count", tempLeaders.Count);
-        PlayerPrefs.Save(); ;
+        PlayerPrefs.Save();
         #endregion
     }
 

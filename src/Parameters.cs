@@ -37,8 +37,7 @@ class Parameters
         {
             // Between 2x and 4x the video reward, rounded down to a multiple of 100, e.g. 500
             // gives 1000-1999, then 1000-1900.
-            var salary = (long)UnityEngine.Random.Range(GetSalaryVideo() * 2, GetSalaryVideo() * 4)/100*100;
-            return salary;
+            return (long)UnityEngine.Random.Range(GetSalaryVideo() * 2, GetSalaryVideo() * 4)/100*100;
         }
     }
     long[] _Video_Salary = new long[] { 100, 200, 500, 1000, 2000, 5000, 10000, 20000, 50000, 100000, 200000 };

@@ -79,7 +79,7 @@ public class SelectAvatarManager : MonoBehaviour
             {
                 // Sprites are matched by name, so the first sprite with that name sets the stored
                 // index.
-                if ((sprites[i] as Sprite).name == nameAvatar)
+                if (sprites[i].name == nameAvatar)
                 {
                     ObscuredPrefs.SetInt("idAvatar", i);
                     ObscuredPrefs.Save();

@@ -57,6 +57,6 @@ public class SoundBackground
             day = "night";
         int length = Day[day].Count;
         int num = UnityEngine.Random.Range(0, length);
-        return "Sound/background/" + Day[day][num];
+        return Url + "/" + Day[day][num];
     }
 }

@@ -105,7 +105,7 @@ public class WaiterDiv : MonoBehaviour {
                         angle = Vector2.Angle(vectorP[turn], deltaPos);
                     if (angle > -30 && angle < 30)
                     {
-                        temp[count] = Instantiate(card.gameObject, handAnimation.transform.parent, true) as GameObject;
+                        temp[count] = Instantiate(card, handAnimation.transform.parent, true);
                         temp[count].transform.SetAsLastSibling();
                         temp[count].SetActive(true);
                         iTween.MoveTo(temp[count], backCards[turn].transform.position, Const.ThoiGianBaiDiChuyen);

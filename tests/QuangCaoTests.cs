@@ -160,7 +160,7 @@ public class QuangCaoTests : Canh
         app.MauBinhText = Moi<Text>();
         app.gameObject.SetActive(true);
 
-        Assert.Single(app.ListApp.Where(a => a.activeSelf));
+        Assert.Single(app.ListApp, a => a.activeSelf);
         Assert.Equal("Tiến Lên", app.TienLenText.text);
         Assert.Contains("OpenURL: market://details?id=", Log(() => app.OpenApp("phom")));
         Assert.Contains("Analytics: hetXu", Log(AnalyticManager.HetXu));

@@ -45,7 +45,7 @@ public class TranDauTests : Canh
 
         Assert.Equal(VanBaiState.KetThuc, Enviroment.TrangThaiVanBai);
         Assert.Equal(4, env.aiXu.Count);
-        Assert.Single(env.aiXu.Values.Where(x => x == 40));
+        Assert.Single(env.aiXu.Values, x => x == 40);
         Assert.Equal(3, env.aiXu.Values.Count(x => x == -10));
     }
 
@@ -112,7 +112,7 @@ public class TranDauTests : Canh
 
         SceneManager.LoadScene(1);
 
-        Assert.DoesNotContain(GameEvents.WaitAction.GetInvocationList(), d => d.Target == realPlay);
+        Assert.DoesNotContain(GameEvents.WaitAction.GetInvocationList(), d => ReferenceEquals(d.Target, realPlay));
         Assert.Null(GameEvents.RealPlayerHitHandler);
         Assert.Equal(VanBaiState.KetThuc, Enviroment.TrangThaiVanBai);
     }

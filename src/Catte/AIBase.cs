@@ -74,7 +74,7 @@ namespace Catte
                 {
                     //check if item lon hon baiIndex
                     var n = item % 4;
-                    var r = (int)item / 4;
+                    var r = item / 4;
 
                     if (n == number && r > rank)
                     {
@@ -103,7 +103,7 @@ namespace Catte
             foreach (var item in listCard)
             {
                 var number = item % 4;
-                var rank = (int)item / 4;
+                var rank = item / 4;
                 dict[number].Add(item);
 
             }
@@ -133,7 +133,7 @@ namespace Catte
             foreach (var item in listCard)
             {
                 var number = item % 4;
-                var rank = (int)item / 4;
+                var rank = item / 4;
                 dict[number].Add(item);
 
             }

@@ -23,7 +23,7 @@ namespace MyAd
 
         public void CreateAd()
         {
-            _admobManager = AdMobManager.Instance; ;
+            _admobManager = AdMobManager.Instance;
             _admobManager.OnAdLoaded += (sender, e) =>
             {
                 OnAdLoaded(this, EventArgs.Empty);

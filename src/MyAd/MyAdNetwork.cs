@@ -71,8 +71,7 @@ namespace MyAd
 
         public bool IsLoaded()
         {
-            bool b = network.IsLoaded();
-            return b;
+            return network.IsLoaded();
         }
 
         /// <summary>
