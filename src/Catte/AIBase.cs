@@ -169,12 +169,12 @@ namespace Catte
         /// So luot danh bai con lai dua vao so bai nha cai
         /// neu NC danh avg
         /// </summary>
-        /// <param name="baiSachBais"></param>
+        /// <param name="danhSachBais"></param>
         /// <param name="turn"></param>
         /// <returns></returns>
-        public static bool kiemTraU(List<int> baiSachBais, int turn, out List<int> quanBaiManh)
+        public static bool kiemTraU(List<int> danhSachBais, int turn, out List<int> quanBaiManh)
         {
-            var clone = new List<int>(baiSachBais);
+            var clone = new List<int>(danhSachBais);
             var total = 0;
             var index = -1;
             clone.Sort();
@@ -197,9 +197,9 @@ namespace Catte
             }
             else return false;
         }
-        public static bool kiemTraU(List<int> baiSachBais, int baiDaDanh, int turn, out List<int> quanBaiHon)
+        public static bool kiemTraU(List<int> danhSachBais, int baiDaDanh, int turn, out List<int> quanBaiHon)
         {
-            var clone = new List<int>(baiSachBais);
+            var clone = new List<int>(danhSachBais);
             var total = 0;
             var index = -1;
             clone.Sort();

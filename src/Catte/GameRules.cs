@@ -159,7 +159,6 @@ namespace Catte
                 _tempSoXuThayDoi.Add(0);
             }
 
-            int i1 = nguoiChoiU;
             long soDu = 0;
             long tru = 0;
 
@@ -174,13 +173,12 @@ namespace Catte
             }
 
 
-            int i2 = nguoiDenBai;
             //Báo cho any người ăn lang phải đền
-            if (i2 != -1)
+            if (nguoiDenBai != -1)
             {
                 for (int i = 0; i < thongSoVanBai.SoNguoiChoi; i++)
                 {
-                    if (i != i1)
+                    if (i != nguoiChoiU)
                     {
                         soDu = SoXuMoiThangMuonTru;
                         tru += soDu;
@@ -188,18 +186,18 @@ namespace Catte
                 }
 
                 //không được phép nợ
-                tru = min(tru, thongTinNguoiChoi[i2].SoXu);
-                tru = min(tru, thongTinNguoiChoi[i1].SoXu);
+                tru = min(tru, thongTinNguoiChoi[nguoiDenBai].SoXu);
+                tru = min(tru, thongTinNguoiChoi[nguoiChoiU].SoXu);
 
-                _tempSoXuThayDoi[i2] -= tru;
+                _tempSoXuThayDoi[nguoiDenBai] -= tru;
             } else //An bình thường
             {
                 for (int i = 0; i < thongSoVanBai.SoNguoiChoi; i++)
                 {
-                    if (i != i1)
+                    if (i != nguoiChoiU)
                     {
                         soDu = min(SoXuMoiThangMuonTru, thongTinNguoiChoi[i].SoXu);
-                        soDu = min(soDu, thongTinNguoiChoi[i1].SoXu);
+                        soDu = min(soDu, thongTinNguoiChoi[nguoiChoiU].SoXu);
                         _tempSoXuThayDoi[i] -= soDu;
                         tru += soDu;
                     }
@@ -208,7 +206,7 @@ namespace Catte
 
 
 
-            _tempSoXuThayDoi[i1] += tru;
+            _tempSoXuThayDoi[nguoiChoiU] += tru;
 
             return _tempSoXuThayDoi;
 
@@ -228,7 +226,6 @@ namespace Catte
                 _tempSoXuThayDoi.Add(0);
             }
 
-            int i1 = winner;
             long soDu = 0;
             long cong = 0;
 
@@ -246,7 +243,7 @@ namespace Catte
                 }
             }
 
-            _tempSoXuThayDoi[i1] += cong;
+            _tempSoXuThayDoi[winner] += cong;
             return _tempSoXuThayDoi;
         }
 
